@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using Ralvolio.Client;
+using DalsaTecModels;
+
+namespace VallaVia
+{
+	public class ServiceClientCLR
+	{
+		internal IServiceClient m_impl;
+	}
+
+	public static class ServiceCLR
+	{
+		static void _newServiceClientCLR(out ServiceClientCLR serviceClient, string userName, string environmentFolder, string url)
+		{
+			serviceClient = new ServiceClientCLR();
+			ServiceClientCLR serviceClientPtr = serviceClient;
+			var newPtr = new InteractiveClient(serviceClientPtr, environmentFolder, userName, url);
+			GC.SuppressFinalize(newPtr);
+			serviceClientPtr.m_impl = newPtr;
+		}
+
+		static void _createDocflowDLL(ServiceClientCLR serviceClient, string processType)
+		{
+			// Wait blocks until the call finishes and wraps any failure in AggregateException,
+			// unlike Logout in ClientCLI.
+			serviceClient.m_impl.SendToDLLPathAsync(processType).Wait();
+		}
+
+		static void _hasBeenLoaded(ServiceClientCLR serviceClient, int dokv_id, string filePath)
+		{
+			serviceClient.m_impl.RegisterLoadedFileAsync(dokv_id, filePath).Wait();
+		}
+
+		static void _sendToReview(ServiceClientCLR serviceClient, string userId, RalvolioMail ralvolioMail)
+		{
+			// Null recipients are passed on as null. Otherwise the recipients are copied into a
+			// new List first.
+			List<string> emailRecipients = null;
+			if (ralvolioMail.EmailRecipients != null)
+			{
+				emailRecipients = new List<string>();
+				foreach (var curRecipient in ralvolioMail.EmailRecipients)
+				{
+					emailRecipients.Add(curRecipient);
+				}
+			}
+			serviceClient.m_impl.SendToReviewAsync(userId, emailRecipients, ralvolioMail.EmailTemplate).Wait();
+		}
+
+		static void _getExportTask(ServiceClientCLR serviceClient, string jobId)
+		{
+			// Only completion or failure reaches the caller, and nothing is returned.
+			serviceClient.m_impl.GetExportTaskInfo(jobId).Wait();
+		}
+
+		public static void CreateServiceClient(out ServiceClientCLR serviceClient, string environmentFolder, string userName, string url)
+		{
+			ServiceClientCLR serviceClient_;
+			// Arguments are reordered because the helper takes userName before environmentFolder.
+			_newServiceClientCLR(out serviceClient_, userName, environmentFolder, url);
+			serviceClient = serviceClient_;
+		}
+
+		public static void DisposeServiceClient(ref ServiceClientCLR serviceClient)
+		{
+			var serviceClient_ = serviceClient;
+			if (serviceClient_ != null)
+			{
+				// This only drops the reference to the client. Nothing is disposed or logged out
+				// here, and a null handle is ignored.
+				serviceClient_.m_impl = null;
+			}
+		}
+
+		public static void CreateDocflowDLL(ServiceClientCLR serviceClient, string processType)
+		{
+			_createDocflowDLL(serviceClient, processType);
+		}
+
+		public static void HasBeenLoaded(ServiceClientCLR serviceClient, int dokv_id, string filePath)
+		{
+			_hasBeenLoaded(serviceClient, dokv_id, filePath);
+		}
+
+		public static void SendToReview(ServiceClientCLR serviceClient, string userId, RalvolioMail ralvolioMail)
+		{
+			_sendToReview(serviceClient, userId, ralvolioMail);
+		}
+
+		public static void GetExportTask(ServiceClientCLR serviceClient, string jobId)
+		{
+			_getExportTask(serviceClient, jobId);
+		}
+	}
+}

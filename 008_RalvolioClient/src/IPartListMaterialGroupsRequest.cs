@@ -1,0 +1,14 @@
+using Microsoft.Graph;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Ralvolio.Client
+{
+    public interface IPartListMaterialGroupsRequest : IBaseRequest
+    {
+        /// <summary>
+        /// Material groups come back as untyped rows.
+        /// </summary>
+        Task<List<Dictionary<string, object>>> GetAsync();
+    }
+}

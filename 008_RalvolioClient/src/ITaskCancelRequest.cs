@@ -1,0 +1,13 @@
+using Microsoft.Graph;
+using System.Threading.Tasks;
+
+namespace Ralvolio.Client
+{
+    public interface ITaskCancelRequest : IBaseRequest
+    {
+        /// <summary>
+        /// Performs a DELETE request.
+        /// </summary>
+        Task DeleteAsync();
+    }
+}

@@ -1,0 +1,13 @@
+using Microsoft.Graph;
+
+namespace Ralvolio.Client
+{
+    public interface ITaskStatusRequestBuilder : IBaseRequestBuilder
+    {
+        /// <summary>
+        /// Builds the request.
+        /// </summary>
+        /// <returns>The request.</returns>
+        ITaskStatusRequest Request();
+    }
+}

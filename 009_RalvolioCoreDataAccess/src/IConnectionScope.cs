@@ -1,0 +1,18 @@
+using System;
+using System.Data.Common;
+
+namespace Ralvolio.Core.DataAccess
+{
+    /// <summary>
+    /// Owns a connection for its lifetime; dispose it to release the connection.
+    /// </summary>
+    public interface IConnectionScope : IDisposable
+    {
+        DbConnection Connection { get; }
+    }
+
+    public interface IConnectionScopeProvider
+    {
+        IConnectionScope CreateConnectionScope(bool canReadUncommitted = false);
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+
+namespace Ralvolio.Core.DataAccess
+{
+    /// <summary>
+    /// Result of a single-value query: the formatted first column of the first row and the database
+    /// type name of that column.
+    /// </summary>
+    public struct Field
+    {
+        public string m_Type;
+        public string m_Value;
+
+        public Field(string value, string type)
+        {
+            m_Type = type;
+            m_Value = value;
+        }
+    };
+
+    public static class SqlConnectionExtension
+    {
+        static Field DoExecute(this SqlConnection connection, string query, Dictionary<string, object> parameters)
+        {
+            using (var command = connection.CreateCommand(query, parameters))
+            {
+                using (var reader = command.ExecuteReader())
+                {
+                    // An empty result yields empty value and type rather than an error.
+                    if (!reader.HasRows)
+                    {
+                        reader.Close();
+                        return new Field("", "");
+                    }
+
+                    // Only the first row and first column are read; any further rows or columns
+                    // are ignored.
+                    reader.Read();
+
+                    var type = reader.GetDataTypeName(0);
+                    var value = reader[0];
+
+                    reader.Close();
+
+                    return new Field(connection.FormatDbEntry(value), type);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Executions the query.
+        /// </summary>
+        public static Field Execute(this SqlConnection connection, string query)
+        {
+            return Execute(connection, query, new Dictionary<string, object>());
+        }
+        
+        public static Field Execute(this SqlConnection connection, string query, Dictionary<string, object> parameters)
+        {
+            try
+            {
+                return DoExecute(connection, query, parameters);
+            }
+            catch (Exception ex)
+            {
+                // On any failure the query runs once more, so a statement with side effects may
+                // run twice if the first attempt got as far as the database.
+                try
+                {
+                    return DoExecute(connection, query, parameters);
+                }
+                catch (Exception)
+                {
+                    // If the retry also fails, the error from the first attempt is reported,
+                    // wrapped as SEHException; the second error is discarded.
+                    throw new System.Runtime.InteropServices.SEHException(ex.Message, ex);
+                }
+            }
+        }
+    }
+}
