@@ -1,0 +1,22 @@
+namespace Examples
+{
+    /// <summary>
+    /// dotnet run --project examples/Examples -- &lt;part&gt; [args]: one short example a library part.
+    /// </summary>
+    static class Program
+    {
+        static int Main(string[] args)
+        {
+            string[] rest = args.Skip(1).ToArray();
+            switch (args.FirstOrDefault())
+            {
+                case "common": return CommonExample.Run(rest);
+                case "core": return CoreExample.Run(rest);
+                case "desktop": return DesktopExample.Run(rest);
+                default:
+                    Console.Error.WriteLine("usage: Examples common|core|desktop [args]");
+                    return 2;
+            }
+        }
+    }
+}
