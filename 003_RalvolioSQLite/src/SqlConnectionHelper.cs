@@ -69,7 +69,7 @@ namespace Ralvolio.SQLite
                     }
                 }
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 // Every load failure surfaces as SqlConnectionException, with the original kept as
                 // the inner exception.

@@ -24,7 +24,7 @@ namespace Ralvolio.Core.DataAccess
     public interface IDbConnectionFactory
     {
         string ConnectionString { get; }
-        DbConnection CreateDbConnection(bool canReadUncommitted = false);
+        SqlConnection CreateDbConnection(bool canReadUncommitted = false);
     }
 
     /// <summary>

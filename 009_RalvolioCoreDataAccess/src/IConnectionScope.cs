@@ -1,5 +1,4 @@
 using System;
-using System.Data.Common;
 
 namespace Ralvolio.Core.DataAccess
 {
@@ -8,7 +7,7 @@ namespace Ralvolio.Core.DataAccess
     /// </summary>
     public interface IConnectionScope : IDisposable
     {
-        DbConnection Connection { get; }
+        SqlConnection Connection { get; }
     }
 
     public interface IConnectionScopeProvider

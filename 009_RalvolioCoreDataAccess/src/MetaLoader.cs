@@ -57,13 +57,13 @@ public class MetaLoader : Disposable
                 // order of the IN list in the pivot.
                 var labels = new Dictionary<Language, string>
                              {
-                                 { Language.DE, reader.GetStringSafe(2) },
-                                 { Language.FR, reader.GetStringSafe(3) },
-                                 { Language.IT, reader.GetStringSafe(4) },
-                                 { Language.EN, reader.GetStringSafe(5) },
-                                 { Language.NL, reader.GetStringSafe(6) },
-                                 { Language.ES, reader.GetStringSafe(7) },
-                                 { Language.HR, reader.GetStringSafe(8) }
+                                 { Language.eGerman, reader.GetStringSafe(2) },
+                                 { Language.eFrench, reader.GetStringSafe(3) },
+                                 { Language.eItalian, reader.GetStringSafe(4) },
+                                 { Language.eEnglish, reader.GetStringSafe(5) },
+                                 { Language.eDutch, reader.GetStringSafe(6) },
+                                 { Language.eSpanish, reader.GetStringSafe(7) },
+                                 { Language.eCroatian, reader.GetStringSafe(8) }
                              };
 
                 var tableInfo = new TableInfo(
@@ -146,13 +146,13 @@ public class MetaLoader : Disposable
                 var tableName = reader.GetStringSafe(0);
                 var labels = new Dictionary<Language, string>
                              {
-                                 { Language.DE, reader.GetStringSafe(7) },
-                                 { Language.FR, reader.GetStringSafe(8) },
-                                 { Language.IT, reader.GetStringSafe(9) },
-                                 { Language.EN, reader.GetStringSafe(10) },
-                                 { Language.NL, reader.GetStringSafe(11) },
-                                 { Language.ES, reader.GetStringSafe(12) },
-                                 { Language.HR, reader.GetStringSafe(13) }
+                                 { Language.eGerman, reader.GetStringSafe(7) },
+                                 { Language.eFrench, reader.GetStringSafe(8) },
+                                 { Language.eItalian, reader.GetStringSafe(9) },
+                                 { Language.eEnglish, reader.GetStringSafe(10) },
+                                 { Language.eDutch, reader.GetStringSafe(11) },
+                                 { Language.eSpanish, reader.GetStringSafe(12) },
+                                 { Language.eCroatian, reader.GetStringSafe(13) }
                              };
 
                 var columnInfo = new ColumnInfo(

@@ -9,6 +9,8 @@ namespace Ralvolio.Core.DataAccess;
 /// </summary>
 public class Permission : IPermission
 {
+    private readonly IConnectionScopeProvider m_ConnectionScopeProvider;
+
     public Permission(IConnectionScopeProvider sqlConnectionScopeProvider)
     {
         m_ConnectionScopeProvider = sqlConnectionScopeProvider ??

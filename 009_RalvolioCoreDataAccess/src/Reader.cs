@@ -89,7 +89,7 @@ namespace Ralvolio.Core.DataAccess
             {
                 DoExecute(query, parameters);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // Any failure while building or running the command disposes the whole Reader,
                 // including its connection scope, and is rethrown as ReaderException with the
@@ -142,7 +142,7 @@ namespace Ralvolio.Core.DataAccess
                 // entry formatter.
                 return m_ConnectionScope.Connection.FormatDbEntry(value);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 return "";
             }
@@ -189,7 +189,7 @@ namespace Ralvolio.Core.DataAccess
             {
                 return m_DataReader.GetOrdinal(fieldName);
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 return -1;
             }
@@ -288,7 +288,7 @@ namespace Ralvolio.Core.DataAccess
                     m_ReaderIsEOF = true;
                 }
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // A failed read is treated as the end of data so later calls do not read again,
                 // and the error is still raised to the caller.

@@ -73,7 +73,7 @@ namespace Ralvolio.Core.DataAccess
                         // set) raises an exception here, which is wrapped as RepositoryException.
                         return command.ExecuteScalar().ToString();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw new RepositoryException(ex.Message, ex);
                     }
@@ -115,7 +115,7 @@ namespace Ralvolio.Core.DataAccess
                         // RepositoryException.
                         return Convert.ToInt32(command.ExecuteScalar());
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw new RepositoryException(ex.Message, ex);
                     }
@@ -152,7 +152,7 @@ namespace Ralvolio.Core.DataAccess
                     {
                         return Convert.ToDouble(command.ExecuteScalar());
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw new RepositoryException(ex.Message, ex);
                     }
@@ -191,7 +191,7 @@ namespace Ralvolio.Core.DataAccess
                         // false.
                         return Convert.ToInt32(command.ExecuteScalar()) != 0;
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw new RepositoryException(ex.Message, ex);
                     }
@@ -254,7 +254,7 @@ namespace Ralvolio.Core.DataAccess
                     {
                         return Convert.ToInt32(command.ExecuteScalar()) != 0;
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw new RepositoryException(ex.Message, ex);
                     }
@@ -312,7 +312,7 @@ namespace Ralvolio.Core.DataAccess
                     {
                         return Convert.ToInt32(command.ExecuteScalar()) != 0;
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw new RepositoryException(ex.Message, ex);
                     }
@@ -355,7 +355,7 @@ namespace Ralvolio.Core.DataAccess
                     {
                         command.ExecuteNonQuery();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw new RepositoryException(ex.Message, ex);
                     }
@@ -394,7 +394,7 @@ namespace Ralvolio.Core.DataAccess
                     {
                         command.ExecuteNonQuery();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw new RepositoryException(ex.Message, ex);
                     }
@@ -431,7 +431,7 @@ namespace Ralvolio.Core.DataAccess
                     {
                         command.ExecuteNonQuery();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw new RepositoryException(ex.Message, ex);
                     }
@@ -469,7 +469,7 @@ namespace Ralvolio.Core.DataAccess
                     {
                         command.ExecuteNonQuery();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw new RepositoryException(ex.Message, ex);
                     }
@@ -509,7 +509,7 @@ namespace Ralvolio.Core.DataAccess
                     {
                         command.ExecuteNonQuery();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw new RepositoryException(ex.Message, ex);
                     }
@@ -547,7 +547,7 @@ namespace Ralvolio.Core.DataAccess
                     {
                         command.ExecuteNonQuery();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw new RepositoryException(ex.Message, ex);
                     }
@@ -588,7 +588,7 @@ namespace Ralvolio.Core.DataAccess
                     {
                         command.ExecuteNonQuery();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw new RepositoryException(ex.Message, ex);
                     }
@@ -633,7 +633,7 @@ namespace Ralvolio.Core.DataAccess
                     {
                         command.ExecuteNonQuery();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw new RepositoryException(ex.Message, ex);
                     }
@@ -682,7 +682,7 @@ namespace Ralvolio.Core.DataAccess
                     {
                         command.ExecuteNonQuery();
                     }
-                    catch (Exception ex)
+                    catch (System.Exception ex)
                     {
                         throw new RepositoryException(ex.Message, ex);
                     }

@@ -39,7 +39,7 @@ namespace Ralvolio.Core.DataAccess
                 // SqlConnectionException.
                 m_Connection.Open();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw new SqlConnectionException(ex.Message, ex);
             }
@@ -76,7 +76,7 @@ namespace Ralvolio.Core.DataAccess
             {
                 Transaction = m_Connection.BeginTransaction();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw new SqlConnectionException(ex.Message, ex);
             }
@@ -100,7 +100,7 @@ namespace Ralvolio.Core.DataAccess
                 Transaction.Dispose();
                 Transaction = null;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw new SqlConnectionException(ex.Message, ex);
             }
@@ -122,7 +122,7 @@ namespace Ralvolio.Core.DataAccess
                 Transaction.Dispose();
                 Transaction = null;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw new SqlConnectionException(ex.Message, ex);
             }
@@ -149,7 +149,7 @@ namespace Ralvolio.Core.DataAccess
                 m_Connection.Close();
                 m_Connection.Open();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw new SqlConnectionException(ex.Message, ex);
             }
@@ -203,7 +203,7 @@ namespace Ralvolio.Core.DataAccess
             {
                 return m_Connection.ServerVersion;
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw new SqlConnectionException(ex.Message, ex);
             }
@@ -218,7 +218,7 @@ namespace Ralvolio.Core.DataAccess
             {
                 m_Connection.Close();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 throw new SqlConnectionException(ex.Message, ex);
             }

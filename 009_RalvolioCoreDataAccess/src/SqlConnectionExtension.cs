@@ -63,7 +63,7 @@ namespace Ralvolio.Core.DataAccess
             {
                 return DoExecute(connection, query, parameters);
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // On any failure the query runs once more, so a statement with side effects may
                 // run twice if the first attempt got as far as the database.
@@ -71,7 +71,7 @@ namespace Ralvolio.Core.DataAccess
                 {
                     return DoExecute(connection, query, parameters);
                 }
-                catch (Exception)
+                catch (System.Exception)
                 {
                     // If the retry also fails, the error from the first attempt is reported,
                     // wrapped as SEHException; the second error is discarded.

@@ -126,7 +126,7 @@ namespace Ralvolio.Core.DataAccess
 
                     return result;
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     // Only the message is kept; the original exception is not passed on as an
                     // inner exception.
@@ -188,7 +188,7 @@ namespace Ralvolio.Core.DataAccess
                         return result;
                     }
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     throw new SysParamSerializerException(ex.Message);
                 }
@@ -239,7 +239,7 @@ namespace Ralvolio.Core.DataAccess
                 {
                     command.ExecuteNonQuery();
                 }
-                catch (Exception ex)
+                catch (System.Exception ex)
                 {
                     throw new SysParamSerializerException(ex.Message);
                 }

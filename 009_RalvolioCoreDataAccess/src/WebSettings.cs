@@ -56,7 +56,7 @@ namespace Ralvolio.Core.DataAccess
                 // found.
                 return value?.ToString();
             }
-            catch (Exception ex)
+            catch (System.Exception ex)
             {
                 // The inner exception is kept here, unlike the other wrappers in this layer.
                 throw new WebSettingsException(ex.Message, ex);

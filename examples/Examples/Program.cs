@@ -13,8 +13,9 @@ namespace Examples
                 case "common": return CommonExample.Run(rest);
                 case "core": return CoreExample.Run(rest);
                 case "desktop": return DesktopExample.Run(rest);
+                case "sqlite": return SQLiteExample.Run(rest);
                 default:
-                    Console.Error.WriteLine("usage: Examples common|core|desktop [args]");
+                    Console.Error.WriteLine("usage: Examples common|core|desktop|sqlite [args]");
                     return 2;
             }
         }
