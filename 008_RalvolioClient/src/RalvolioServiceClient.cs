@@ -54,7 +54,7 @@ namespace Ralvolio.Client {
             try {
                 var response = await this.SendAsyncWithGraphResponse(ralvolioEvent, cancellationToken, HttpCompletionOption.ResponseContentRead).ConfigureAwait(false);
                 return await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-            } catch (ServiceException e) {
+            } catch (Microsoft.Graph.ServiceException e) {
                 if (e.InnerException != null) {
                     throw new SendRequestException(e);
                 }

@@ -14,8 +14,9 @@ namespace Examples
                 case "core": return CoreExample.Run(rest);
                 case "desktop": return DesktopExample.Run(rest);
                 case "sqlite": return SQLiteExample.Run(rest);
+                case "client": return ClientExample.Run(rest);
                 default:
-                    Console.Error.WriteLine("usage: Examples common|core|desktop|sqlite [args]");
+                    Console.Error.WriteLine("usage: Examples common|core|desktop|sqlite|client [args]");
                     return 2;
             }
         }
