@@ -1,6 +1,13 @@
 namespace VallaVia
 {
 	/// <summary>
+	/// Base of VallaVia's own exceptions.
+	/// </summary>
+	public class RalvolioException : System.Exception
+	{
+	}
+
+	/// <summary>
 	/// Inside VallaVia, an unqualified Exception resolves to this type, not System.Exception.
 	/// </summary>
 	public class Exception : RalvolioException

@@ -15,8 +15,9 @@ namespace Examples
                 case "desktop": return DesktopExample.Run(rest);
                 case "sqlite": return SQLiteExample.Run(rest);
                 case "client": return ClientExample.Run(rest);
+                case "vallavia": return VallaViaExample.Run(rest);
                 default:
-                    Console.Error.WriteLine("usage: Examples common|core|desktop|sqlite|client [args]");
+                    Console.Error.WriteLine("usage: Examples common|core|desktop|sqlite|client|vallavia [args]");
                     return 2;
             }
         }

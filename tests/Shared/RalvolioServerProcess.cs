@@ -24,10 +24,7 @@ namespace Ralvolio.Tests
             Url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}";
             listener.Stop();
 
-            // tests/<project>/bin/<configuration>/<framework>/ -> stubs/RalvolioServer/bin/<configuration>/net10.0/
-            var output = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
-            string root = output.Parent.Parent.Parent.Parent.Parent.FullName;
-            string server = Path.Combine(root, "stubs", "RalvolioServer", "bin", output.Parent.Name, "net10.0", "RalvolioServer.dll");
+            string server = BuiltAssembly(Path.Combine("stubs", "RalvolioServer"), "RalvolioServer.dll");
             var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
             foreach (var argument in new[] { server, "--urls", Url }.Concat(dataFile == null ? [] : new[] { "--DataFile", dataFile }))
             {
@@ -49,6 +46,17 @@ namespace Ralvolio.Tests
                 {
                 }
             }
+        }
+
+        /// <summary>
+        /// Another net10.0 project's built assembly, in this test's configuration:
+        /// tests/&lt;project&gt;/bin/&lt;configuration&gt;/&lt;framework&gt;/ -> &lt;projectFolder&gt;/bin/&lt;configuration&gt;/net10.0/.
+        /// </summary>
+        public static string BuiltAssembly(string projectFolder, string assemblyName)
+        {
+            var output = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar));
+            string root = output.Parent.Parent.Parent.Parent.Parent.FullName;
+            return Path.Combine(root, projectFolder, "bin", output.Parent.Name, "net10.0", assemblyName);
         }
 
         public void Dispose()
