@@ -16,8 +16,9 @@ namespace Examples
                 case "sqlite": return SQLiteExample.Run(rest);
                 case "client": return ClientExample.Run(rest);
                 case "vallavia": return VallaViaExample.Run(rest);
+                case "pdf": return PdfExample.Run(rest);
                 default:
-                    Console.Error.WriteLine("usage: Examples common|core|desktop|sqlite|client|vallavia [args]");
+                    Console.Error.WriteLine("usage: Examples common|core|desktop|sqlite|client|vallavia|pdf [args]");
                     return 2;
             }
         }
