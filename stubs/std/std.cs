@@ -1,0 +1,25 @@
+// Stand-in for the C++ standard library types that TordeTia's native half hands in: each a pointer
+// to its characters and their count.
+namespace std
+{
+    /// <summary>
+    /// A narrow (UTF-8) string.
+    /// </summary>
+    public unsafe struct ao
+    {
+        public byte* m_Chars;
+        public int m_Length;
+    }
+}
+
+namespace std.filesystem
+{
+    /// <summary>
+    /// A wide path.
+    /// </summary>
+    public unsafe struct path
+    {
+        public char* m_Chars;
+        public int m_Length;
+    }
+}
