@@ -64,7 +64,7 @@ public partial class WebLoginDialog
             // If initialisation fails, no cookies or source are set and the window stays empty.
             await m_WebView.EnsureCoreWebView2Async(environment);
         }
-        catch (Exception) // nothing to do if catching anything here, just need to prevent the crash
+        catch (System.Exception) // nothing to do if catching anything here, just need to prevent the crash
         {
             return;
         }

@@ -1,4 +1,3 @@
-using Ralvolio.Client.Http;
 using Ralvolio.Client.Gui.Controls.Translations;
 using System;
 using System.Threading.Tasks;
@@ -387,7 +386,7 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
                 IsLoggedIn = await m_HttpClient.IsAuthorizedAsync();
                 IsCompanyPasswordNeeded = await m_HttpClient.IsCompanyLoginRequiredAsync();
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 ShowRalvolioServerNotAvailable = true;
             }
@@ -483,7 +482,7 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
                     var token = await m_HttpClient.AcquireUseOnceTokenAsync();
                     url = url.TrimEnd('/') + "/#/token/" + token + "/";
                 }
-                catch (Exception) { }
+                catch (System.Exception) { }
             }
 
             return url;
@@ -529,7 +528,7 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
                 SetLoginIcon();
                 SetViewState();
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 MessageBox.Show(exception.Message, Strings.AnErrorOccured, MessageBoxButton.OK, MessageBoxImage.Warning);
             }
@@ -564,7 +563,7 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
                 IsLoggedIn = await m_HttpClient.IsAuthorizedAsync();
                 IsCompanyPasswordNeeded = await m_HttpClient.IsCompanyLoginRequiredAsync();
             }
-            catch (Exception)
+            catch (System.Exception)
             {
                 IsLoggedIn = false;
                 IsCompanyPasswordNeeded = false;
@@ -606,7 +605,7 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
             {
                 Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
             }
-            catch (Exception exception)
+            catch (System.Exception exception)
             {
                 MessageBox.Show(exception.Message, Strings.AnErrorOccured, MessageBoxButton.OK, MessageBoxImage.Warning);
             }
