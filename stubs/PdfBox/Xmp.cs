@@ -160,7 +160,7 @@ namespace org.apache.xmpbox.schema
         private readonly XMPMetadata m_Metadata;
         private readonly string m_Namespace;
         private readonly string m_Prefix;
-        private string m_About = "";
+        internal string m_About = "";
         internal readonly Dictionary<string, string> m_Namespaces = new Dictionary<string, string>();
         internal readonly List<AbstractField> m_Properties = new List<AbstractField>();
 
@@ -196,8 +196,6 @@ namespace org.apache.xmpbox.schema
 
         public void setTextPropertyValue(string propertyName, string value) =>
             addProperty(new TextType(m_Metadata, m_Namespace, m_Prefix, propertyName, value));
-
-        internal string About => m_About;
     }
 
     public class PDFAIdentificationSchema : XMPSchema
@@ -249,7 +247,7 @@ namespace org.apache.xmpbox.xml
                     namespaces.TryAdd(field.m_Namespace, field.m_Prefix);
                 }
                 rdf.Add(new XElement(type.RdfSyntax.Rdf + "Description",
-                    new XAttribute(type.RdfSyntax.Rdf + "about", schema.About),
+                    new XAttribute(type.RdfSyntax.Rdf + "about", schema.m_About),
                     namespaces.Select(ns => new XAttribute(XNamespace.Xmlns + ns.Value, ns.Key)),
                     schema.m_Properties.Select(property => property.ToXml(property.Name))));
             }
