@@ -9,6 +9,13 @@ namespace Ralvolio.Client.Tests
 
         string CookieFile => Path.Combine(m_Environment, "Ralvolio.Client", "RalvolioServerCookies.bin");
 
+        // The provider holds the file open while it writes it.
+        string SavedCookies()
+        {
+            try { return File.ReadAllText(CookieFile); }
+            catch (IOException) { return ""; }
+        }
+
         [Fact]
         public void ProviderChecksItsArgumentsAndReusesItsClient()
         {
@@ -35,11 +42,14 @@ namespace Ralvolio.Client.Tests
 
             await SignInAsync(client, "anna-secret");
             provider.StartPeriodicallySavingCookies();
-            WaitFor(() => File.Exists(CookieFile));
+            WaitFor(() => SavedCookies().Contains("JSESSIONID"));
 
+            // The later client saves again on its own; wait for that save before deleting the file.
+            File.SetLastWriteTimeUtc(CookieFile, DateTime.UnixEpoch);
             provider.DiscardHttpClient();
             var later = GetClient("anna");
             Assert.NotSame(client, later);
+            WaitFor(() => File.GetLastWriteTimeUtc(CookieFile) > DateTime.UnixEpoch);
             Assert.Contains(later.AuthorizationCookieCollection, cookie => cookie.Name == "JSESSIONID");
             Assert.True(await later.IsAuthorizedAsync());
 
