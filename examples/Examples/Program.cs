@@ -7,6 +7,20 @@ namespace Examples
     {
         static int Main(string[] args)
         {
+            try
+            {
+                return Run(args);
+            }
+            catch (Exception e)
+            {
+                // Task.Wait and Task.Result wrap the library's exception.
+                Console.Error.WriteLine(((e as AggregateException)?.InnerException ?? e).Message);
+                return 1;
+            }
+        }
+
+        static int Run(string[] args)
+        {
             string[] rest = args.Skip(1).ToArray();
             switch (args.FirstOrDefault())
             {
