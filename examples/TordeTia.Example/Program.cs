@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Runtime.InteropServices;
 using System.Text;
 
 namespace TordeTia.Example
@@ -34,34 +33,27 @@ namespace TordeTia.Example
             }
 
             // The native caller hands in narrow strings as UTF-8 bytes and paths as wide characters.
-            // Pinned rather than fixed: an empty string still points at its characters.
-            byte[] text = Encoding.UTF8.GetBytes(args.Length > 1 ? args[args.Length == 2 ? 1 : 2] : "");
-            var textHandle = GCHandle.Alloc(text, GCHandleType.Pinned);
-            try
+            // Like a native string, the bytes end in a zero, so an empty text still points at one.
+            byte[] text = Encoding.UTF8.GetBytes((args.Length > 1 ? args[args.Length == 2 ? 1 : 2] : "") + "\0");
+            fixed (byte* textBytes = text)
+            fixed (char* pathChars = args.Length > 1 ? args[1] : "")
             {
-                fixed (char* pathChars = args.Length > 1 ? args[1] : "")
+                var ao = new std.ao { m_Chars = textBytes, m_Length = text.Length - 1 };
+                var path = new std.filesystem.path { m_Chars = pathChars, m_Length = args.Length > 1 ? args[1].Length : 0 };
+                if (args.Length == 2 && command == "iban")
                 {
-                    var ao = new std.ao { m_Chars = (byte*)textHandle.AddrOfPinnedObject(), m_Length = text.Length };
-                    var path = new std.filesystem.path { m_Chars = pathChars, m_Length = args.Length > 1 ? args[1].Length : 0 };
-                    if (args.Length == 2 && command == "iban")
-                    {
-                        Console.WriteLine(Module1.IsValidIban(&ao) ? "valid IBAN" : "not a valid IBAN");
-                        return 0;
-                    }
-                    if (args.Length == 5 && (command == "datamatrix" || command == "code39" || command == "code128"))
-                    {
-                        int width = int.Parse(args[3]), height = int.Parse(args[4]);
-                        if (command == "datamatrix") Module1.WriteDataMatrix(&path, &ao, width, height);
-                        else if (command == "code39") Module1.WriteCode39(&path, &ao, width, height);
-                        else Module1.WriteCode128(&path, &ao, width, height);
-                        Console.WriteLine(command + " written to " + args[1]);
-                        return 0;
-                    }
+                    Console.WriteLine(Module1.IsValidIban(&ao) ? "valid IBAN" : "not a valid IBAN");
+                    return 0;
                 }
-            }
-            finally
-            {
-                textHandle.Free();
+                if (args.Length == 5 && (command == "datamatrix" || command == "code39" || command == "code128"))
+                {
+                    int width = int.Parse(args[3]), height = int.Parse(args[4]);
+                    if (command == "datamatrix") Module1.WriteDataMatrix(&path, &ao, width, height);
+                    else if (command == "code39") Module1.WriteCode39(&path, &ao, width, height);
+                    else Module1.WriteCode128(&path, &ao, width, height);
+                    Console.WriteLine(command + " written to " + args[1]);
+                    return 0;
+                }
             }
             Console.Error.WriteLine("usage: TordeTia.Example.exe datamatrix|code39|code128 <out.png> <payload> <width> <height> | iban <text> | amount <number>");
             return 2;
