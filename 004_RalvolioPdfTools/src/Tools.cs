@@ -46,8 +46,8 @@ namespace Ralvolio.PdfTools
     }
 
     /// <summary>
-    /// PDF/A extension schema that declares the ZUGFeRD properties so a PDF/A validator accepts the
-    /// custom "zf" namespace.
+    /// PDF/A extension schema that declares the invoice properties so a PDF/A validator accepts the
+    /// custom namespace of the invoice schema ("zf" for ZUGFeRD, "fx" for Factur-X).
     /// </summary>
     [StructuredTypeAttribute(new object[] { (byte)64, "Lorg/apache/xmpbox/type/StructuredType;", "preferedPrefix", "pdfaExtension", "namespace", "http://www.aiim.org/pdfa/ns/extension/" })]
     internal class XMPSchemaPDFAExtensions : PDFAExtensionSchema
@@ -87,13 +87,13 @@ namespace Ralvolio.PdfTools
             return property;
             }
 
-        internal XMPSchemaPDFAExtensions(XMPMetadata metadata) : base(metadata)
+        internal XMPSchemaPDFAExtensions(XMPMetadata metadata, string invoiceNamespace, string invoicePrefix) : base(metadata)
         {
             addNamespace(xmlns_pdfaSchema, prefix_pdfaSchema);
             addNamespace(xmlns_pdfaProperty, prefix_pdfaProperty);
 
-            // The schemas bag holds a single entry, which describes only the "zf" namespace, even
-            // when Factur-X metadata is written.
+            // The schemas bag holds a single entry, which describes the namespace of the invoice
+            // schema that is written.
             ArrayProperty schemas = createArrayProperty("schemas", Cardinality.Bag);
             DefinedStructuredType schema = new DefinedStructuredType(metadata, getNamespace(), getPrefix(), "li");
             schema.setAttribute(new org.apache.xmpbox.type.Attribute(getNamespace(), "parseType", "Resource"));
@@ -103,9 +103,9 @@ namespace Ralvolio.PdfTools
 
             TextType schemaName = new TextType(metadata, xmlns_pdfaSchema, prefix_pdfaSchema, "schema", "ZUGFeRD PDFA Extension Schema");
             schema.addProperty(schemaName);
-            TextType schemaUri = new TextType(metadata, xmlns_pdfaSchema, prefix_pdfaSchema, "namespaceURI", "urn:ferd:pdfa:CrossIndustryDocument:invoice:1p0#");
+            TextType schemaUri = new TextType(metadata, xmlns_pdfaSchema, prefix_pdfaSchema, "namespaceURI", invoiceNamespace);
             schema.addProperty(schemaUri);
-            TextType schemaPrefix = new TextType(metadata, xmlns_pdfaSchema, prefix_pdfaSchema, "prefix", "zf");
+            TextType schemaPrefix = new TextType(metadata, xmlns_pdfaSchema, prefix_pdfaSchema, "prefix", invoicePrefix);
             schema.addProperty(schemaPrefix);
             // Order of the addProperty calls below sets the order of the entries in this Seq.
             ArrayProperty properties = new ArrayProperty(metadata, xmlns_pdfaSchema, prefix_pdfaSchema, "property", Cardinality.Seq);
@@ -149,13 +149,15 @@ namespace Ralvolio.PdfTools
             if (zugferdMode != ZugferdMode.eNone)
             {
                 // Add zugferd xmp namespace & extension
+                XMPSchema invoiceSchema;
                 if (zugferdMode == ZugferdMode.eZugferd)
-                    xmp.addSchema(new XMPSchemaZugferd(xmp, "COMFORT"));
+                    invoiceSchema = new XMPSchemaZugferd(xmp, "COMFORT");
                 else
-                    xmp.addSchema(new XMPSchemaFacturX(xmp, "EXTENDED"));
+                    invoiceSchema = new XMPSchemaFacturX(xmp, "EXTENDED");
+                xmp.addSchema(invoiceSchema);
                 // The extension schema is added in both modes so the custom invoice namespace is
                 // declared in the XMP.
-                xmp.addSchema(new XMPSchemaPDFAExtensions(xmp));
+                xmp.addSchema(new XMPSchemaPDFAExtensions(xmp, invoiceSchema.getNamespace(), invoiceSchema.getPrefix()));
             }
 
             // Serialize the metadata
@@ -233,7 +235,7 @@ namespace Ralvolio.PdfTools
 
             {
                 // Load current associated files
-                COSArray cosAssociatedFiles = (COSArray)m_document.getDocumentCatalog().getCOSObject().getItem("AF");
+                COSArray cosAssociatedFiles = (COSArray)m_document.getDocumentCatalog().getCOSObject().getDictionaryObject("AF");
                 if (cosAssociatedFiles == null)
                 {
                     // Create new AF element
@@ -320,10 +322,19 @@ namespace Ralvolio.PdfTools
                 // Entries of an embedded files name tree are cast to complex file specs.
                 PDComplexFileSpecification fileSpec = (PDComplexFileSpecification)pEmbeddedFilesMap.get(key);
                 string filename = fileSpec.getFile();
+                // A file spec without an embedded stream has nothing to write.
+                PDEmbeddedFile embeddedFile = GetEmbeddedFile(fileSpec);
+                if (embeddedFile == null) continue;
 
                 java.io.FileOutputStream fos = new java.io.FileOutputStream(ResolveOutputFile(pOutputDirectoryPath, filename));
-                fos.write(GetEmbeddedFile(fileSpec).toByteArray());
-                fos.close();
+                try
+                {
+                    fos.write(embeddedFile.toByteArray());
+                }
+                finally
+                {
+                    fos.close();
+                }
             }
         }
 

@@ -30,6 +30,11 @@ namespace org.apache.pdfbox.cos
             };
         }
 
+        /// <summary>
+        /// As stored: an indirect object stays a COSObject, the reference to it.
+        /// </summary>
+        internal static COSBase WrapStored(PdfItem item) => item is PdfReference reference ? new COSObject(reference) : Wrap(item);
+
         private sealed class COSItem : COSBase
         {
             private readonly PdfItem m_Item;
@@ -41,6 +46,21 @@ namespace org.apache.pdfbox.cos
 
             internal override PdfItem Item => m_Item;
         }
+    }
+
+    /// <summary>
+    /// A reference to an indirect object, as getItem finds it in a dictionary.
+    /// </summary>
+    public sealed class COSObject : COSBase
+    {
+        private readonly PdfReference m_Reference;
+
+        internal COSObject(PdfReference reference)
+        {
+            m_Reference = reference;
+        }
+
+        internal override PdfItem Item => m_Reference;
     }
 
     public sealed class COSName : COSBase
@@ -80,11 +100,11 @@ namespace org.apache.pdfbox.cos
 
         public void setString(string key, string value) => m_Dictionary.Elements.SetString("/" + key, value);
 
-        public COSBase getDictionaryObject(COSName key) => getItem(key);
+        public COSBase getDictionaryObject(COSName key) => Wrap(m_Dictionary.Elements[key.m_Key]);
 
-        public COSBase getItem(COSName key) => Wrap(m_Dictionary.Elements[key.m_Key]);
+        public COSBase getDictionaryObject(string key) => Wrap(m_Dictionary.Elements["/" + key]);
 
-        public COSBase getItem(string key) => Wrap(m_Dictionary.Elements["/" + key]);
+        public COSBase getItem(COSName key) => WrapStored(m_Dictionary.Elements[key.m_Key]);
 
         public void setItem(COSName key, COSBase value) => m_Dictionary.Elements[key.m_Key] = value.ToStored();
 

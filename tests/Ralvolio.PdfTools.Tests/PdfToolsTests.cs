@@ -88,10 +88,10 @@ namespace Ralvolio.PdfTools.Tests
         const string Extension = "http://www.aiim.org/pdfa/ns/extension/";
 
         [Theory]
-        [InlineData(Tools.ZugferdMode.eNone, null, null, null)]
-        [InlineData(Tools.ZugferdMode.eZugferd, Zugferd, "COMFORT", "ZUGFeRD-invoice.xml")]
-        [InlineData(Tools.ZugferdMode.eFacturX, FacturX, "EXTENDED", "factur-x.xml")]
-        public void ConformanceLevelA3WritesXmpMetadata(Tools.ZugferdMode mode, string invoiceNamespace, string level, string fileName)
+        [InlineData(Tools.ZugferdMode.eNone, null, null, null, null)]
+        [InlineData(Tools.ZugferdMode.eZugferd, Zugferd, "zf", "COMFORT", "ZUGFeRD-invoice.xml")]
+        [InlineData(Tools.ZugferdMode.eFacturX, FacturX, "fx", "EXTENDED", "factur-x.xml")]
+        public void ConformanceLevelA3WritesXmpMetadata(Tools.ZugferdMode mode, string invoiceNamespace, string prefix, string level, string fileName)
         {
             var document = Open(MakePdf("in.pdf", 1));
             Tools.SetConformanceLevelToA3(document, mode);
@@ -110,7 +110,7 @@ namespace Ralvolio.PdfTools.Tests
             XNamespace rdf = "http://www.w3.org/1999/02/22-rdf-syntax-ns#", schema = "http://www.aiim.org/pdfa/ns/schema#", property = "http://www.aiim.org/pdfa/ns/property#";
             var described = xmp.Descendants(XNamespace.Get(Extension) + "schemas").Single().Element(rdf + "Bag").Element(rdf + "li");
             Assert.Equal("Resource", (string)described.Attribute(rdf + "parseType"));
-            Assert.Equal((Zugferd, "zf"), (described.Element(schema + "namespaceURI").Value, described.Element(schema + "prefix").Value));
+            Assert.Equal((invoiceNamespace, prefix), (described.Element(schema + "namespaceURI").Value, described.Element(schema + "prefix").Value));
             Assert.Equal(new[] { "DocumentFileName", "DocumentType", "Version", "ConformanceLevel" },
                 described.Element(schema + "property").Element(rdf + "Seq").Elements(rdf + "li").Select(li => li.Element(property + "name").Value));
         }
@@ -156,6 +156,23 @@ namespace Ralvolio.PdfTools.Tests
             Assert.Equal(3, associated.Count);
             Assert.Same(invoice, associated[2]);
             Assert.Same(files["notes.txt"], associated[1]);
+        }
+
+        [Fact]
+        public void AttachingAppendsToAnAssociatedFilesArrayHeldAsAnIndirectObject()
+        {
+            File.WriteAllText(Path("invoice.xml"), "<invoice/>");
+            var document = Open(MakePdf("in.pdf", 1, change: pdf =>
+            {
+                var associated = new PdfArray(pdf);
+                pdf.Internals.AddObject(associated);
+                pdf.Internals.Catalog.Elements["/AF"] = associated.Reference;
+            }));
+            Tools.AttachFileToPdf(document, "invoice.xml", "Data", "Invoice", "text/xml", Path("invoice.xml"));
+            document.Save(Path("attached.pdf"));
+
+            var saved = Read(Path("attached.pdf"));
+            Assert.Same(EmbeddedFiles(saved)["invoice.xml"], Resolve(saved.Internals.Catalog.Elements.GetArray("/AF").Elements.Single()));
         }
 
         /// <summary>
