@@ -55,13 +55,14 @@ public partial class WebLoginDialog
         // prevent Microsoft SmartScreen, because second, third, ... session will open over our cookie
         var options = new CoreWebView2EnvironmentOptions("--disable-features=msSmartScreenProtection");
 
-        // A null browser folder uses the installed WebView2 runtime. The environment must exist
-        // before the control is initialised with it.
-        var environment = await CoreWebView2Environment.CreateAsync(null, userDataFolderPath, options);
-
         try
         {
-            // If initialisation fails, no cookies or source are set and the window stays empty.
+            // A null browser folder uses the installed WebView2 runtime. The environment must exist
+            // before the control is initialised with it.
+            var environment = await CoreWebView2Environment.CreateAsync(null, userDataFolderPath, options);
+
+            // If creating the environment or initialisation fails, no cookies or source are set and
+            // the window stays empty.
             await m_WebView.EnsureCoreWebView2Async(environment);
         }
         catch (System.Exception) // nothing to do if catching anything here, just need to prevent the crash

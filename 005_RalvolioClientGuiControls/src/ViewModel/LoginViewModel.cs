@@ -644,8 +644,20 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
             HttpClientProvider.Instance.StopPeriodicallySavingCookies();
             HttpClientProvider.Instance.DeleteSavedCookies();
 
+            try
+            {
+                IsLoggedIn = await m_HttpClient.IsAuthorizedAsync();
+                IsCompanyPasswordNeeded = await m_HttpClient.IsCompanyLoginRequiredAsync();
+            }
+            catch (System.Exception)
+            {
+                IsLoggedIn = false;
+                IsCompanyPasswordNeeded = false;
+            }
+
             HasStoredLoginInformation = HttpClientProvider.Instance.DoSavedCookiesExist();
             
+            SetLoginIcon();
             SetViewState();
 
             MessageBox.Show(Strings.StoredLoginCredentialsDeleted,

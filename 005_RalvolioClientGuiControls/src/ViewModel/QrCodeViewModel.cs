@@ -175,7 +175,12 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
         /// </summary>
         private void OnTimerElapsed(object sender, TimerElapsedEventArgs e)
         {
-            m_ElapsedTime = m_ElapsedTime.Add(TimeSpan.FromMilliseconds(m_Timer.Interval));
+            // A tick of a timer that expiry or a new code already replaced is dropped.
+            var timer = (Timer)sender;
+            if (timer != m_Timer)
+                return;
+
+            m_ElapsedTime = m_ElapsedTime.Add(TimeSpan.FromMilliseconds(timer.Interval));
             var restTime = m_QrCodeValidityTime.Subtract(m_ElapsedTime);
 
             if (restTime > TimeSpan.Zero)
@@ -186,8 +191,8 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
             {
                 // After expiry the QR code and the countdown are hidden; only OnLoadQrCode shows
                 // them again.
-                m_Timer.Stop();
-                m_Timer.Dispose();
+                timer.Stop();
+                timer.Dispose();
                 m_Timer = null;
 
                 ShowTimerText = false;
