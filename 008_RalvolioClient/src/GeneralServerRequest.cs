@@ -36,7 +36,7 @@ namespace Ralvolio.Client
             {
                 // SendAsyncWithGraphResponse keeps the raw HTTP response, so headers such as
                 // Content-Type and Content-Disposition stay readable.
-                var generalServerResponse = await base.SendAsyncWithGraphResponse(content, CancellationToken.None, HttpCompletionOption.ResponseContentRead).ConfigureAwait(false);
+                using var generalServerResponse = await base.SendAsyncWithGraphResponse(content, CancellationToken.None, HttpCompletionOption.ResponseContentRead).ConfigureAwait(false);
                 // MediaType leaves out parameters such as charset, so "application/pdf; name=x"
                 // still compares equal to "application/pdf".
                 var contentType = generalServerResponse.Content.Headers.ContentType?.MediaType;

@@ -87,12 +87,14 @@ namespace Ralvolio.Client {
         /// skipped without error.
         /// </summary>
         private bool AddSavedCookiesToHttpClientHandler(HttpClientHandler httpClientHandler, Uri applicationServerUrl) {
-            try {
-                CookieCollection cookieCollection = this.GetCookiesFromFile();
-                if (cookieCollection != null) {
-                    httpClientHandler.CookieContainer.Add(applicationServerUrl, cookieCollection);
+            CookieCollection cookieCollection = this.GetCookiesFromFile();
+            if (cookieCollection != null) {
+                foreach (Cookie cookie in cookieCollection) {
+                    try {
+                        httpClientHandler.CookieContainer.Add(applicationServerUrl, cookie);
+                    } catch (CookieException) { }
                 }
-            } catch (CookieException) { }
+            }
             return httpClientHandler.CookieContainer.Count > 0;
         }
         

@@ -51,7 +51,7 @@ namespace Ralvolio.Client
 
                 // The raw response is used instead of typed deserialization, so the reply body is
                 // returned unchanged as a string.
-                var r = await base.SendAsyncWithGraphResponse(mail, cancellationToken).ConfigureAwait(false);
+                using var r = await base.SendAsyncWithGraphResponse(mail, cancellationToken).ConfigureAwait(false);
                 // Whatever the server sends, even an empty body, is returned as text and is not
                 // validated.
                 string content = await r.Content.ReadAsStringAsync().ConfigureAwait(false);

@@ -52,7 +52,7 @@ namespace Ralvolio.Client {
             this.ContentType = "application/json";
 
             try {
-                var response = await this.SendAsyncWithGraphResponse(ralvolioEvent, cancellationToken, HttpCompletionOption.ResponseContentRead).ConfigureAwait(false);
+                using var response = await this.SendAsyncWithGraphResponse(ralvolioEvent, cancellationToken, HttpCompletionOption.ResponseContentRead).ConfigureAwait(false);
                 return await response.Content.ReadAsStringAsync().ConfigureAwait(false);
             } catch (Microsoft.Graph.ServiceException e) {
                 if (e.InnerException != null) {

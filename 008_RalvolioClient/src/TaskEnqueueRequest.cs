@@ -35,7 +35,7 @@ namespace Ralvolio.Client
             {
                 // The response is read directly instead of being deserialized, which keeps the job
                 // reply as raw text.
-                var response = await SendAsyncWithGraphResponse(arguments, cancellationToken).ConfigureAwait(false);
+                using var response = await SendAsyncWithGraphResponse(arguments, cancellationToken).ConfigureAwait(false);
 
                 return await response.Content.ReadAsStringAsync().ConfigureAwait(false);
             }
