@@ -12,13 +12,18 @@ public static class BlobSaver
         var fs = new FileStream(fileName, FileMode.Create, FileAccess.Write);
         var binaryWriter = new BinaryWriter(fs);
 
-        binaryWriter.Write(data);
-        binaryWriter.Flush();
-
-        // Closing the writer also closes the underlying stream, so the second close has no further
-        // effect.
-        binaryWriter.Close();
-        fs.Close();
+        try
+        {
+            binaryWriter.Write(data);
+            binaryWriter.Flush();
+        }
+        finally
+        {
+            // Closing the writer also closes the underlying stream, so the second close has no
+            // further effect.
+            binaryWriter.Close();
+            fs.Close();
+        }
 
         return true;
     }

@@ -19,7 +19,7 @@ namespace Ralvolio.Core.DataAccess
         private DbDataReader m_DataReader;
         /// <summary>
         /// Set once Read reports no more rows or throws; afterwards MoveNext does nothing and the
-        /// field getters return their empty defaults.
+        /// field getters return their empty defaults, until the next Execute clears it.
         /// </summary>
         private bool m_ReaderIsEOF;
 
@@ -52,6 +52,7 @@ namespace Ralvolio.Core.DataAccess
 
             m_DataReader?.Dispose();
             m_DataReader = m_Command.ExecuteReader();
+            m_ReaderIsEOF = false;
         }
 
         #region Public Methods

@@ -51,12 +51,13 @@ namespace Ralvolio.Core.DataAccess
         /// <param name="entry">The entry</param>
         public string FormatDbEntry(object entry)
         {
-            // Without a formatter every value, NULL or not, formats as an empty string.
+            // Without a formatter a value is written in invariant culture; NULL formats as an empty
+            // string.
             if (m_EntryFormatter != null)
             {
                 return m_EntryFormatter.ToRalvolioFormat(entry);
             }
-            return "";
+            return Convert.ToString(entry, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -154,6 +155,12 @@ namespace Ralvolio.Core.DataAccess
                 throw new SqlConnectionException(ex.Message, ex);
             }
         }
+
+        /// <summary>
+        /// False once the provider closed or broke the connection, e.g. after a failure to reach
+        /// the database.
+        /// </summary>
+        internal bool IsOpen => m_Connection.State == ConnectionState.Open;
 
         private void EnsureOpenConnection()
         {

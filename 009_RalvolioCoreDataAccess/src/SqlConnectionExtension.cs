@@ -65,8 +65,10 @@ namespace Ralvolio.Core.DataAccess
             }
             catch (System.Exception ex)
             {
-                // On any failure the query runs once more, so a statement with side effects may
-                // run twice if the first attempt got as far as the database.
+                // The query runs once more only when the failure left the connection closed or
+                // broken; on a connection that is still open the statement may already have run.
+                if (connection.IsOpen)
+                    throw new SqlConnectionException(ex.Message, ex);
                 try
                 {
                     return DoExecute(connection, query, parameters);
@@ -74,8 +76,8 @@ namespace Ralvolio.Core.DataAccess
                 catch (System.Exception)
                 {
                     // If the retry also fails, the error from the first attempt is reported,
-                    // wrapped as SEHException; the second error is discarded.
-                    throw new System.Runtime.InteropServices.SEHException(ex.Message, ex);
+                    // wrapped as SqlConnectionException; the second error is discarded.
+                    throw new SqlConnectionException(ex.Message, ex);
                 }
             }
         }

@@ -50,6 +50,19 @@ namespace Ralvolio.Core.DataAccess.Tests
             var empty = scope.Connection.Execute("SELECT PARAM_DEFAULT FROM SYS_PARAM WHERE PARAM_NAME = 'none'");
             Assert.Equal("", empty.m_Value);
             Assert.Equal("", empty.m_Type);
+
+            // A connection made without an entry formatter still gives the value.
+            using var unformatted = new SqlConnection(new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + m_Database.FilePath), new SQLiteFactory(), null);
+            Assert.Equal("1.5", unformatted.Execute("SELECT 1.5").m_Value);
+        }
+
+        [Fact]
+        public void ExecuteRunsAStatementThatFailedOnAnOpenConnectionOnlyOnce()
+        {
+            m_Database.Run("CREATE TABLE LOG (ENTRY TEXT)");
+            using var scope = m_Database.Provider.CreateConnectionScope();
+            Assert.ThrowsAny<System.Exception>(() => scope.Connection.Execute("INSERT INTO LOG VALUES ('x'); SELECT * FROM NO_SUCH_TABLE"));
+            Assert.Equal("1", scope.Connection.Execute("SELECT COUNT(*) FROM LOG").m_Value);
         }
 
         [Fact]

@@ -55,6 +55,10 @@ namespace Ralvolio.Core.DataAccess.Tests
                 Assert.Equal("", reader.ReadField(0));
                 Assert.Equal("ID", reader.GetFieldName(0));
                 Assert.Equal("", reader.GetFieldName(9));
+
+                // A later query on the same reader is read from its first row again.
+                reader.Execute("SELECT NAME FROM ITEMS WHERE ID = 1");
+                Assert.Equal("pen", reader.ReadField(0));
             }
             finally
             {
