@@ -49,10 +49,10 @@ namespace VallaVia
 			serviceClient.m_impl.SendToReviewAsync(userId, emailRecipients, ralvolioMail.EmailTemplate).Wait();
 		}
 
-		static void _getExportTask(ServiceClientCLR serviceClient, string jobId)
+		static Ralvolio.Common.Models.JobStatus _getExportTask(ServiceClientCLR serviceClient, string jobId)
 		{
-			// Only completion or failure reaches the caller, and nothing is returned.
-			serviceClient.m_impl.GetExportTaskInfo(jobId).Wait();
+			// Result blocks until the call finishes and wraps any failure in AggregateException.
+			return serviceClient.m_impl.GetExportTaskInfo(jobId).Result;
 		}
 
 		public static void CreateServiceClient(out ServiceClientCLR serviceClient, string environmentFolder, string userName, string url)
@@ -68,8 +68,9 @@ namespace VallaVia
 			var serviceClient_ = serviceClient;
 			if (serviceClient_ != null)
 			{
-				// This only drops the reference to the client. Nothing is disposed or logged out
-				// here, and a null handle is ignored.
+				// As ClientCLI's disposal: the provider's HttpClient is discarded and the reference
+				// dropped; nothing is logged out here, and a null handle is ignored.
+				HttpClientProvider.Instance.DiscardHttpClient();
 				serviceClient_.m_impl = null;
 			}
 		}
@@ -89,9 +90,9 @@ namespace VallaVia
 			_sendToReview(serviceClient, userId, ralvolioMail);
 		}
 
-		public static void GetExportTask(ServiceClientCLR serviceClient, string jobId)
+		public static Ralvolio.Common.Models.JobStatus GetExportTask(ServiceClientCLR serviceClient, string jobId)
 		{
-			_getExportTask(serviceClient, jobId);
+			return _getExportTask(serviceClient, jobId);
 		}
 	}
 }

@@ -107,12 +107,13 @@ namespace VallaVia.Tests
             }
 
             string jobId = serviceClient.m_impl.Task.Enqueue("export").Request(null).PostAsync("{}").Result;
-            ServiceCLR.GetExportTask(serviceClient, jobId);
-            Assert.Equal(jobId, serviceClient.m_impl.GetExportTaskInfo(jobId).Result.JobId);
+            Assert.Equal(jobId, ServiceCLR.GetExportTask(serviceClient, jobId).JobId);
             Assert.IsType<Microsoft.Graph.ServiceException>(Assert.Throws<AggregateException>(() => ServiceCLR.GetExportTask(serviceClient, "job-0")).InnerException);
 
+            var httpClient = serviceClient.m_impl.HttpClient;
             ServiceCLR.DisposeServiceClient(ref serviceClient);
             Assert.Null(serviceClient.m_impl);
+            Assert.NotSame(httpClient, HttpClientProvider.Instance.GetHttpClient("anna", m_Environment, new Uri(m_Server.Url)));
         }
 
         [Fact]
