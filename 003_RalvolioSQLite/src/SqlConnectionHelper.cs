@@ -72,7 +72,8 @@ namespace Ralvolio.SQLite
             catch (System.Exception e)
             {
                 // Every load failure surfaces as SqlConnectionException, with the original kept as
-                // the inner exception.
+                // the inner exception; the in-memory database is released first.
+                dbConnection.Dispose();
                 throw new SqlConnectionException(e.Message, e);
             }
             return new SqlConnection(dbConnection, new SQLiteFactory(), new DefaultDbEntryFormatter());
