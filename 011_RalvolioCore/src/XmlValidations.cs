@@ -78,9 +78,15 @@ namespace Ralvolio.Core
                 }
                 System.Xml.XmlReader reader = DoCreateXmlReader(xmlData, settings);
 
-                // Pump the reader
-                while (reader.Read()) ;
-                reader.Close();
+                try
+                {
+                    // Pump the reader
+                    while (reader.Read()) ;
+                }
+                finally
+                {
+                    reader.Close();
+                }
             }
             return result;
         }
