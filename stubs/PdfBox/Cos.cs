@@ -100,7 +100,7 @@ namespace org.apache.pdfbox.cos
 
         public void setString(string key, string value) => m_Dictionary.Elements.SetString("/" + key, value);
 
-        public COSBase getDictionaryObject(COSName key) => Wrap(m_Dictionary.Elements[key.m_Key]);
+        public COSBase getDictionaryObject(COSName key) => getDictionaryObject(key.m_Key.Substring(1));
 
         public COSBase getDictionaryObject(string key) => Wrap(m_Dictionary.Elements["/" + key]);
 
