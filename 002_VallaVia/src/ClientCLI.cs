@@ -13,17 +13,16 @@ namespace VallaVia
 		static void _newClientCLR(out ClientCLR client, string environmentFolder, string userName, string url, bool shouldWaitForAuthorization)
 		{
 			client = new ClientCLR();
-			ClientCLR clientPtr = client;
-			var newPtr = new InteractiveClient(clientPtr, environmentFolder, userName, url, _nativeClientProcessPathAndArgs, shouldWaitForAuthorization);
+			var interactiveClient = new InteractiveClient(client, environmentFolder, userName, url, _nativeClientProcessPathAndArgs, shouldWaitForAuthorization);
 			// Finalization is suppressed, so cleanup of this client relies on explicit disposal.
-			GC.SuppressFinalize(newPtr);
-			clientPtr.m_impl = newPtr;
+			GC.SuppressFinalize(interactiveClient);
+			client.m_impl = interactiveClient;
 		}
 
 		static bool Available(ClientCLR client)
 		{
 			// No authorization result yet counts as unavailable.
-			return client.m_impl.LastAuthorizationStatus.HasValue ? client.m_impl.LastAuthorizationStatus.Value : false;
+			return client.m_impl.LastAuthorizationStatus == true;
 		}
 
 		static void _Logout(ClientCLR client)
@@ -49,18 +48,15 @@ namespace VallaVia
 
 		public static void CreateClient(out ClientCLR client, string userName, string environmentFolder, string url, bool shouldWaitForAuthorization)
 		{
-			ClientCLR client_;
 			// Arguments are reordered to match the helper, which takes environmentFolder first.
-			_newClientCLR(out client_, environmentFolder, userName, url, shouldWaitForAuthorization);
-			client = client_;
+			_newClientCLR(out client, environmentFolder, userName, url, shouldWaitForAuthorization);
 		}
 
 		public static void DisposeClient(ref ClientCLR client)
 		{
-			var client_ = client;
-			if (client_ != null)
+			if (client != null)
 			{
-				_Dispose(client_, true);
+				_Dispose(client, true);
 			}
 		}
 

@@ -15,10 +15,9 @@ namespace VallaVia
 		static void _newServiceClientCLR(out ServiceClientCLR serviceClient, string userName, string environmentFolder, string url)
 		{
 			serviceClient = new ServiceClientCLR();
-			ServiceClientCLR serviceClientPtr = serviceClient;
-			var newPtr = new InteractiveClient(serviceClientPtr, environmentFolder, userName, url);
-			GC.SuppressFinalize(newPtr);
-			serviceClientPtr.m_impl = newPtr;
+			var interactiveClient = new InteractiveClient(serviceClient, environmentFolder, userName, url);
+			GC.SuppressFinalize(interactiveClient);
+			serviceClient.m_impl = interactiveClient;
 		}
 
 		static void _createDocflowDLL(ServiceClientCLR serviceClient, string processType)
@@ -57,21 +56,18 @@ namespace VallaVia
 
 		public static void CreateServiceClient(out ServiceClientCLR serviceClient, string environmentFolder, string userName, string url)
 		{
-			ServiceClientCLR serviceClient_;
 			// Arguments are reordered because the helper takes userName before environmentFolder.
-			_newServiceClientCLR(out serviceClient_, userName, environmentFolder, url);
-			serviceClient = serviceClient_;
+			_newServiceClientCLR(out serviceClient, userName, environmentFolder, url);
 		}
 
 		public static void DisposeServiceClient(ref ServiceClientCLR serviceClient)
 		{
-			var serviceClient_ = serviceClient;
-			if (serviceClient_ != null)
+			if (serviceClient != null)
 			{
 				// As ClientCLI's disposal: the provider's HttpClient is discarded and the reference
 				// dropped; nothing is logged out here, and a null handle is ignored.
 				HttpClientProvider.Instance.DiscardHttpClient();
-				serviceClient_.m_impl = null;
+				serviceClient.m_impl = null;
 			}
 		}
 
