@@ -38,15 +38,15 @@ namespace Ralvolio.SQLite
 
                         // Quoting lets headers with spaces or reserved words become column names.
                         var header = string.Join(",", Array.ConvertAll(csv.HeaderRecord ?? Array.Empty<string>(), QuoteIdentifier));
-                        var sqlHeader = $"CREATE TABLE {item.Value} ({header})";
+                        var createTableQuery = $"CREATE TABLE {item.Value} ({header})";
 
                         var command = dbConnection.CreateCommand();
-                        command.CommandText = sqlHeader;
+                        command.CommandText = createTableQuery;
                         command.ExecuteNonQuery();
 
                         while (csv.Read())
                         {
-                            var sqlInsertQuery = dbConnection.CreateCommand();
+                            var insertCommand = dbConnection.CreateCommand();
                             var values = csv.Parser.Record ?? Array.Empty<string>();
                             // A blank record still inserts one empty value instead of an empty
                             // VALUES list.
@@ -60,11 +60,11 @@ namespace Ralvolio.SQLite
                                 // Invariant culture keeps names such as "$p0,$p1,$p2" for a
                                 // three-field row.
                                 parameterNames[i] = "$p" + i.ToString(CultureInfo.InvariantCulture);
-                                sqlInsertQuery.Parameters.AddWithValue(parameterNames[i], values[i] ?? string.Empty);
+                                insertCommand.Parameters.AddWithValue(parameterNames[i], values[i] ?? string.Empty);
                             }
-                            var rows = string.Join(",", parameterNames);
-                            sqlInsertQuery.CommandText = $"INSERT INTO {item.Value} VALUES ({rows})";
-                            sqlInsertQuery.ExecuteNonQuery();
+                            var placeholders = string.Join(",", parameterNames);
+                            insertCommand.CommandText = $"INSERT INTO {item.Value} VALUES ({placeholders})";
+                            insertCommand.ExecuteNonQuery();
                         }
                     }
                 }
