@@ -14,8 +14,8 @@ namespace Ralvolio.PdfTools
 
         public void Open(string path)
         {
-            java.io.File theFile = new java.io.File(path);
-            m_Document = org.apache.pdfbox.Loader.loadPDF(theFile);
+            java.io.File file = new java.io.File(path);
+            m_Document = org.apache.pdfbox.Loader.loadPDF(file);
         }
 
         public void Close()
@@ -39,8 +39,8 @@ namespace Ralvolio.PdfTools
         /// </summary>
         public Document ExtractPages(int fromPage, int toPage)
         {
-            org.apache.pdfbox.multipdf.PageExtractor splitterP = new org.apache.pdfbox.multipdf.PageExtractor(m_Document, fromPage, toPage);
-            return new Document { m_Document = splitterP.extract() };
+            org.apache.pdfbox.multipdf.PageExtractor extractor = new org.apache.pdfbox.multipdf.PageExtractor(m_Document, fromPage, toPage);
+            return new Document { m_Document = extractor.extract() };
         }
     }
 

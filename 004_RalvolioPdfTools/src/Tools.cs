@@ -49,7 +49,7 @@ namespace Ralvolio.PdfTools
     /// PDF/A extension schema that declares the invoice properties so a PDF/A validator accepts the
     /// custom namespace of the invoice schema ("zf" for ZUGFeRD, "fx" for Factur-X).
     /// </summary>
-    [StructuredTypeAttribute(new object[] { (byte)64, "Lorg/apache/xmpbox/type/StructuredType;", "preferedPrefix", "pdfaExtension", "namespace", "http://www.aiim.org/pdfa/ns/extension/" })]
+    [StructuredType(preferedPrefix = "pdfaExtension", @namespace = "http://www.aiim.org/pdfa/ns/extension/")]
     internal class XMPSchemaPDFAExtensions : PDFAExtensionSchema
     {
 
@@ -175,7 +175,7 @@ namespace Ralvolio.PdfTools
         // Used by AttachFileToPdf below
         internal static void PDFAttachGenericFile(Document document, string filename, string relationship, string description, string subType, byte[] data)
         {
-            var m_document = document.m_Document;
+            var pdDocument = document.m_Document;
             PDComplexFileSpecification fileSpecification = new PDComplexFileSpecification();
 
             fileSpecification.setFile(filename);
@@ -188,7 +188,7 @@ namespace Ralvolio.PdfTools
             cosObject.setString("Desc", description);
 
             java.io.ByteArrayInputStream fakeFile = new java.io.ByteArrayInputStream(data);
-            PDEmbeddedFile embeddedFile = new PDEmbeddedFile(m_document, fakeFile);
+            PDEmbeddedFile embeddedFile = new PDEmbeddedFile(pdDocument, fakeFile);
             embeddedFile.setSubtype(subType);
             embeddedFile.setSize(data.Length);
             embeddedFile.setCreationDate(new java.util.GregorianCalendar());
@@ -203,7 +203,7 @@ namespace Ralvolio.PdfTools
             ef.setItem(COSName.UF, cosFileSpec);
 
             // Check if document has any associated files
-            PDDocumentNameDictionary names = new PDDocumentNameDictionary(m_document.getDocumentCatalog());
+            PDDocumentNameDictionary names = new PDDocumentNameDictionary(pdDocument.getDocumentCatalog());
             PDEmbeddedFilesNameTreeNode efTree = names.getEmbeddedFiles();
             if (efTree == null)
             {
@@ -231,11 +231,11 @@ namespace Ralvolio.PdfTools
             // nodes are not carried into this map.
             efTree.setNames(embeddedMap);
             names.setEmbeddedFiles(efTree);
-            m_document.getDocumentCatalog().setNames(names);
+            pdDocument.getDocumentCatalog().setNames(names);
 
             {
                 // Load current associated files
-                COSArray cosAssociatedFiles = (COSArray)m_document.getDocumentCatalog().getCOSObject().getDictionaryObject("AF");
+                COSArray cosAssociatedFiles = (COSArray)pdDocument.getDocumentCatalog().getCOSObject().getDictionaryObject("AF");
                 if (cosAssociatedFiles == null)
                 {
                     // Create new AF element
@@ -245,7 +245,7 @@ namespace Ralvolio.PdfTools
                 cosAssociatedFiles.add(fileSpecification);
 
                 // Add new fileSpec object to document dictionary
-                COSDictionary dict = m_document.getDocumentCatalog().getCOSObject();
+                COSDictionary dict = pdDocument.getDocumentCatalog().getCOSObject();
 
                 // Create new array to be sure that only one AF element is added to catalog
                 COSArray array = new COSArray();
@@ -255,7 +255,7 @@ namespace Ralvolio.PdfTools
                 dict.setItem("AF", array);
 
                 // Finally set associated files
-                m_document.getDocumentCatalog().getCOSObject().setItem("AF", cosAssociatedFiles);
+                pdDocument.getDocumentCatalog().getCOSObject().setItem("AF", cosAssociatedFiles);
             }
             }
 
@@ -291,8 +291,7 @@ namespace Ralvolio.PdfTools
         {
             if (pFileSpec == null) return null;
 
-            PDEmbeddedFile embeddedFile = null;
-            embeddedFile = pFileSpec.getEmbeddedFileUnicode();
+            PDEmbeddedFile embeddedFile = pFileSpec.getEmbeddedFileUnicode();
             if (embeddedFile != null) return embeddedFile;
             embeddedFile = pFileSpec.getEmbeddedFileDos();
             if (embeddedFile != null) return embeddedFile;

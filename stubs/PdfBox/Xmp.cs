@@ -59,7 +59,8 @@ namespace org.apache.xmpbox.type
     [System.AttributeUsage(System.AttributeTargets.Class)]
     public class StructuredTypeAttribute : System.Attribute
     {
-        public StructuredTypeAttribute(object[] values) { }
+        public string preferedPrefix { get; set; }
+        public string @namespace { get; set; }
     }
 
     /// <summary>
