@@ -73,23 +73,23 @@ public partial class WebLoginDialog
         // Cookies are added before Source is assigned, so the first request already carries them.
         // Each value is written twice. The cross-origin copy needs SameSite=None, which browsers
         // accept only together with Secure.
-        var cookie = m_WebView.CoreWebView2.CookieManager.CreateCookie("clientType", m_ClientType, m_HttpClient.BaseAddress!.Host, "/");
-        m_WebView.CoreWebView2.CookieManager.AddOrUpdateCookie(cookie);
+        var clientTypeCookie = m_WebView.CoreWebView2.CookieManager.CreateCookie("clientType", m_ClientType, m_HttpClient.BaseAddress!.Host, "/");
+        m_WebView.CoreWebView2.CookieManager.AddOrUpdateCookie(clientTypeCookie);
 
-        var crossOriginCookie = m_WebView.CoreWebView2.CookieManager.CreateCookie("clientTypeCrossOrigin", m_ClientType, m_HttpClient.BaseAddress!.Host, "/");
-        crossOriginCookie.SameSite = CoreWebView2CookieSameSiteKind.None;
-        crossOriginCookie.IsSecure = true;
-        m_WebView.CoreWebView2.CookieManager.AddOrUpdateCookie(crossOriginCookie);
+        var clientTypeCrossOriginCookie = m_WebView.CoreWebView2.CookieManager.CreateCookie("clientTypeCrossOrigin", m_ClientType, m_HttpClient.BaseAddress!.Host, "/");
+        clientTypeCrossOriginCookie.SameSite = CoreWebView2CookieSameSiteKind.None;
+        clientTypeCrossOriginCookie.IsSecure = true;
+        m_WebView.CoreWebView2.CookieManager.AddOrUpdateCookie(clientTypeCrossOriginCookie);
 
         // loginContext is reset to empty in both variants, which overwrites any value left in the
         // persisted profile.
-        var cookie2 = m_WebView.CoreWebView2.CookieManager.CreateCookie("loginContext", string.Empty, m_HttpClient.BaseAddress.Host, "/");
-        m_WebView.CoreWebView2.CookieManager.AddOrUpdateCookie(cookie2);
+        var loginContextCookie = m_WebView.CoreWebView2.CookieManager.CreateCookie("loginContext", string.Empty, m_HttpClient.BaseAddress.Host, "/");
+        m_WebView.CoreWebView2.CookieManager.AddOrUpdateCookie(loginContextCookie);
 
-        var crossOriginCookie2 = m_WebView.CoreWebView2.CookieManager.CreateCookie("loginContextCrossOrigin", string.Empty, m_HttpClient.BaseAddress.Host, "/");
-        crossOriginCookie2.SameSite = CoreWebView2CookieSameSiteKind.None;
-        crossOriginCookie2.IsSecure = true;
-        m_WebView.CoreWebView2.CookieManager.AddOrUpdateCookie(crossOriginCookie2);
+        var loginContextCrossOriginCookie = m_WebView.CoreWebView2.CookieManager.CreateCookie("loginContextCrossOrigin", string.Empty, m_HttpClient.BaseAddress.Host, "/");
+        loginContextCrossOriginCookie.SameSite = CoreWebView2CookieSameSiteKind.None;
+        loginContextCrossOriginCookie.IsSecure = true;
+        m_WebView.CoreWebView2.CookieManager.AddOrUpdateCookie(loginContextCrossOriginCookie);
 
         if (!string.IsNullOrEmpty(m_StoredSsoIdpIdentifier))
         {

@@ -15,7 +15,7 @@ namespace Ralvolio.Client.Gui.Controls.Dialog
         /// The message is passed as a delegate, so the view model can fetch it whenever it builds a
         /// code.
         /// </summary>
-        public QrDialog(Func<string> getQrCodeMessage, TimeSpan qrCodeValidity, string dialogTitel, Window? parentWindow = null)
+        public QrDialog(Func<string> getQrCodeMessage, TimeSpan qrCodeValidity, string dialogTitle, Window? parentWindow = null)
         {
             this.InitializeComponent();
 
@@ -28,7 +28,7 @@ namespace Ralvolio.Client.Gui.Controls.Dialog
                 this.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             }
 
-            this.Title = dialogTitel;
+            this.Title = dialogTitle;
 
             this.Content = this.m_QrCodeView;
         }

@@ -13,10 +13,9 @@ namespace Ralvolio.Client.Gui.Controls.ValueConverters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value is bool)
+            if (value is bool b)
             {
-                bool b = (bool)value;
-                return b == true ? new GridLength(1, GridUnitType.Auto) : new GridLength(0);
+                return b ? new GridLength(1, GridUnitType.Auto) : new GridLength(0);
             }
 
             return null;
@@ -24,11 +23,11 @@ namespace Ralvolio.Client.Gui.Controls.ValueConverters
 
         public object ConvertBack(Object value, Type targetType, Object parameter, CultureInfo culture)
         {
-            if (value is GridLength)
+            if (value is GridLength gridLength)
             {
                 // Only an Auto length converts back to true; fixed or star sizes, even non-zero
                 // ones, give false.
-                return ((GridLength)value).IsAuto;
+                return gridLength.IsAuto;
             }
 
             return null;

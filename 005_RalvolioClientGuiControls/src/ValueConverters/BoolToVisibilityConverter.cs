@@ -12,10 +12,9 @@ namespace Ralvolio.Client.Gui.Controls.ValueConverters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value is bool)
+            if (value is bool b)
             {
-                bool b = (bool)value;
-                return b == true ? Visibility.Visible : Visibility.Hidden;
+                return b ? Visibility.Visible : Visibility.Hidden;
             }
 
             return null;
@@ -23,10 +22,10 @@ namespace Ralvolio.Client.Gui.Controls.ValueConverters
 
         public object ConvertBack(Object value, Type targetType, Object parameter, CultureInfo culture)
         {
-            if (value is Visibility)
+            if (value is Visibility visibility)
             {
                 // Both Hidden and Collapsed convert back to false.
-                return ((Visibility)value).Equals(Visibility.Visible);
+                return visibility.Equals(Visibility.Visible);
             }
 
             return null;

@@ -336,7 +336,7 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
             ShowQrCodeCommand = new RelayCommand(param => OnShowQrCodeAsync(),
                 param => CanShowQrCode());
             DeleteStoredLoginInformationCommand = new RelayCommand(param => OnDeleteStoredLoginInformationAsync(), param => HasStoredLoginInformation);
-            ShowQrCodeForRalvolioAppCommand = new RelayCommand(param => OnShowQrCodeFormRalvolioApp(), param => CanShowQrCodeFormRalvolioApp());
+            ShowQrCodeForRalvolioAppCommand = new RelayCommand(param => OnShowQrCodeForRalvolioApp(), param => CanShowQrCodeForRalvolioApp());
             OnLoadedCommand = new RelayCommand(param => OnLoadedEventAsync(), param => true);
 
             // All sign-in checks, tokens and logouts go through this one client, picked by user
@@ -664,7 +664,7 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
                 Strings.Information, MessageBoxButton.OK, MessageBoxImage.Information);
         }
 
-        private void OnShowQrCodeFormRalvolioApp()
+        private void OnShowQrCodeForRalvolioApp()
         {
             var qrDialog = new QrDialog(
                 () => GetQrCodeMessageForRalvolioApp(),
@@ -675,7 +675,7 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
             qrDialog.ShowDialog();
         }
 
-        private bool CanShowQrCodeFormRalvolioApp()
+        private bool CanShowQrCodeForRalvolioApp()
         {
             return !string.IsNullOrWhiteSpace(ServerUrl);
         }

@@ -5,7 +5,6 @@ using Ralvolio.Client.Gui.Controls.Translations;
 using QRCoder;
 using QRCoder.Xaml;
 using System.Timers;
-using TimerElapsedEventArgs = System.Timers.ElapsedEventArgs;
 
 namespace Ralvolio.Client.Gui.Controls.ViewModel
 {
@@ -173,7 +172,7 @@ namespace Ralvolio.Client.Gui.Controls.ViewModel
         /// Runs on a thread-pool thread, not the UI thread. Each tick adds 50 ms, so five minutes
         /// take 6000 ticks; a late tick still counts as 50 ms.
         /// </summary>
-        private void OnTimerElapsed(object sender, TimerElapsedEventArgs e)
+        private void OnTimerElapsed(object sender, ElapsedEventArgs e)
         {
             // A tick of a timer that expiry or a new code already replaced is dropped.
             var timer = (Timer)sender;
