@@ -57,11 +57,9 @@ namespace SkpGallery
 
             try
             {
-                // Set the result file path to temporary .skp path
-                string resultFilePath = Path.Combine(Path.GetTempPath(), "model.skp");
-                // The name is fixed, so every run writes to the same temporary file and a later
-                // download replaces an earlier one.
-                e.ResultFilePath = resultFilePath;
+                // Set the result file path to temporary .skp path. The name is fixed, so every run
+                // writes to the same temporary file and a later download replaces an earlier one.
+                e.ResultFilePath = Path.Combine(Path.GetTempPath(), "model.skp");
 
                 // See if download complete or failed
                 e.DownloadOperation.StateChanged += WebViewDownloadOperationStateChanged;
