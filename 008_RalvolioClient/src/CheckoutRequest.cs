@@ -35,8 +35,7 @@ namespace Ralvolio.Client
 
             try
             {
-                var response = await base.SendAsync<Checkout>(null, CancellationToken.None).ConfigureAwait(false);
-                return response;
+                return await base.SendAsync<Checkout>(null, CancellationToken.None).ConfigureAwait(false);
             }
             catch (Microsoft.Graph.ServiceException e)
             {
@@ -60,8 +59,7 @@ namespace Ralvolio.Client
             
             try
             {
-                var response = await base.SendAsync<Checkout>(null, CancellationToken.None).ConfigureAwait(false);
-                return response;
+                return await base.SendAsync<Checkout>(null, CancellationToken.None).ConfigureAwait(false);
             }
             catch (Microsoft.Graph.ServiceException e)
             {

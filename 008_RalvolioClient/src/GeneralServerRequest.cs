@@ -40,20 +40,20 @@ namespace Ralvolio.Client
                 // MediaType leaves out parameters such as charset, so "application/pdf; name=x"
                 // still compares equal to "application/pdf".
                 var contentType = generalServerResponse.Content.Headers.ContentType?.MediaType;
-                object content2 = null;
+                object responseContent = null;
                 // Only octet-stream and PDF are read as bytes; every other type, or a missing one,
                 // is read as a string, so other binary types would be text-decoded.
                 if (contentType == "application/octet-stream" || contentType == "application/pdf")
-                    content2 = await generalServerResponse.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                    responseContent = await generalServerResponse.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                 else
-                    content2 = await generalServerResponse.Content.ReadAsStringAsync().ConfigureAwait(false);
+                    responseContent = await generalServerResponse.Content.ReadAsStringAsync().ConfigureAwait(false);
                 
                 // ResponseContent is a byte[] or a string, depending on the branch above, and
                 // callers must check which.
                 return new GeneralServerResponse
                 {
                      HttpStatusCode = (int)generalServerResponse.StatusCode
-                     ,ResponseContent = content2
+                     ,ResponseContent = responseContent
                      ,ContentType = contentType
                      ,ContentDispositionFileName = generalServerResponse.Content.Headers.ContentDisposition?.FileName?.Trim('\"')
                 };
@@ -69,7 +69,7 @@ namespace Ralvolio.Client
                 return new GeneralServerResponse
                 {
                      HttpStatusCode = (int)e.StatusCode
-                     ,ResponseContent = (string)e.RawResponseBody
+                     ,ResponseContent = e.RawResponseBody
                      ,ContentType = null
                      ,ContentDispositionFileName = null
                 };

@@ -7,7 +7,6 @@ using System.Text.Json;
 using System.Timers;
 using Ralvolio.Core;
 using Strings = Ralvolio.Client.Translations.Strings;
-using TimersTimer = System.Timers.Timer;
 
 namespace Ralvolio.Client {
     /// <summary>
@@ -17,7 +16,7 @@ namespace Ralvolio.Client {
     public sealed class HttpClientProvider : Disposable, IHttpClientProvider {
         public static HttpClientProvider Instance { get; } = new HttpClientProvider();
 
-        private TimersTimer m_Timer = null;
+        private Timer m_Timer = null;
 
         private readonly object m_LockObject = new object();
         private string m_RalvolioClientPath = null;
@@ -206,7 +205,7 @@ namespace Ralvolio.Client {
             if (this.m_Timer != null) {
                 return;
             }
-            this.m_Timer = new TimersTimer(TimeSpan.FromMinutes(5).TotalMilliseconds);
+            this.m_Timer = new Timer(TimeSpan.FromMinutes(5).TotalMilliseconds);
             this.m_Timer.Elapsed += (x, e) => this.RenewSavedCookiesToFileAsync();
             this.m_Timer.Start();
         }

@@ -34,8 +34,7 @@ namespace Ralvolio.Client
             this.Method = Microsoft.Graph.HttpMethods.GET;
             try
             {
-                var response = await base.SendAsync<List<AllowanceGroup>>(null, CancellationToken.None).ConfigureAwait(false);
-                return response;
+                return await base.SendAsync<List<AllowanceGroup>>(null, CancellationToken.None).ConfigureAwait(false);
             }
             catch (Microsoft.Graph.ServiceException e)
             {

@@ -45,8 +45,7 @@ namespace Ralvolio.Client
                 // ServiceException, so this behaves like the other requests.
                 this.Method = Microsoft.Graph.HttpMethods.GET;
                 // A single product is returned as an untyped dictionary keyed by field name.
-                var response = await base.SendAsync<Dictionary<string, object>>(null, cancellationToken).ConfigureAwait(false);
-                return response;
+                return await base.SendAsync<Dictionary<string, object>>(null, cancellationToken).ConfigureAwait(false);
             }
             catch (Microsoft.Graph.ServiceException e)
             {

@@ -35,8 +35,7 @@ namespace Ralvolio.Client
             this.Method = Microsoft.Graph.HttpMethods.GET;
             try
             {
-                var response = await base.SendAsync<List<Dictionary<string, object>>>(null, CancellationToken.None).ConfigureAwait(false);
-                return response;
+                return await base.SendAsync<List<Dictionary<string, object>>>(null, CancellationToken.None).ConfigureAwait(false);
             }
             catch (Microsoft.Graph.ServiceException e)
             {

@@ -22,8 +22,7 @@ namespace Ralvolio.Client {
         /// </summary>
         public async Task<ServerInfoResult> GetAsync(CancellationToken cancellationToken) {
             this.Method = HttpMethods.GET;
-            ServerInfoResult retrievedEntity = await this.SendAsync<ServerInfoResult>(null, cancellationToken, HttpCompletionOption.ResponseContentRead).ConfigureAwait(continueOnCapturedContext: false);
-            return retrievedEntity;
+            return await this.SendAsync<ServerInfoResult>(null, cancellationToken, HttpCompletionOption.ResponseContentRead).ConfigureAwait(continueOnCapturedContext: false);
         }
     }
     
