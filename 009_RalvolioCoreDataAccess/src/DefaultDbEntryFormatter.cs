@@ -12,17 +12,17 @@ public class DefaultDbEntryFormatter : IDbEntryFormatter
     {
         // Invariant culture keeps the decimal point a dot regardless of the thread's culture, e.g.
         // 1.5 never becomes "1,5".
-        if (dbEntry is double)
+        if (dbEntry is double doubleValue)
         {
-            return ((double)dbEntry).ToString(CultureInfo.InvariantCulture);
+            return doubleValue.ToString(CultureInfo.InvariantCulture);
         }
-        if (dbEntry is decimal)
+        if (dbEntry is decimal decimalValue)
         {
-            return ((decimal)dbEntry).ToString(CultureInfo.InvariantCulture);
+            return decimalValue.ToString(CultureInfo.InvariantCulture);
         }
-        if (dbEntry is float)
+        if (dbEntry is float floatValue)
         {
-            return ((float)dbEntry).ToString(CultureInfo.InvariantCulture);
+            return floatValue.ToString(CultureInfo.InvariantCulture);
         }
         // Any other type, including null, goes through Convert.ToString.
         return Convert.ToString(dbEntry);

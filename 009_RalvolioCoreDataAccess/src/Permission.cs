@@ -48,8 +48,7 @@ public class Permission : IPermission
         using var command = scope.Connection.CreateCommand(query, parameters);
         try
         {
-            var value = Convert.ToInt32(command.ExecuteScalar());
-            return value != 0;
+            return Convert.ToInt32(command.ExecuteScalar()) != 0;
         }
         catch (System.Exception exception)
         {
@@ -115,8 +114,7 @@ public class Permission : IPermission
         using var command = scope.Connection.CreateCommand(query, parameters);
         try
         {
-            var result = command.ExecuteScalar();
-            return Convert.ToInt32(result);
+            return Convert.ToInt32(command.ExecuteScalar());
         }
         catch (System.Exception exception)
         {
@@ -172,8 +170,7 @@ public class Permission : IPermission
         using var command = scope.Connection.CreateCommand(query, parameters);
         try
         {
-            var result = command.ExecuteScalar();
-            return Convert.ToInt32(result) != 0;
+            return Convert.ToInt32(command.ExecuteScalar()) != 0;
         }
         catch (System.Exception exception)
         {

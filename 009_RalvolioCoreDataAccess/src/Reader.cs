@@ -258,9 +258,8 @@ namespace Ralvolio.Core.DataAccess
 
             var value = m_DataReader[fieldIndex];
 
-            if (value is DateTime)
+            if (value is DateTime dateTime)
             {
-                var dateTime = (DateTime)value;
                 // Only the time of day is returned, in 24-hour form; for example, 2:05:09 PM
                 // becomes "14:05:09" and the date part is dropped.
                 return dateTime.ToString("HH:mm:ss");

@@ -178,14 +178,12 @@ namespace Ralvolio.Core.DataAccess
 
                         // Part and name are taken from the arguments rather than the row, so they
                         // keep the caller's spelling.
-                        var result = new SysParam(
+                        return new SysParam(
                             paramPart,
                             paramName,
                             reader.GetStringSafe(paramDescriptionIndex),
                             reader.GetStringSafe(paramDefaultValueIndex),
                             reader.GetStringSafe(paramOverrideValueIndex));
-
-                        return result;
                     }
                 }
                 catch (System.Exception ex)
