@@ -9,7 +9,7 @@ namespace TordeTia
     /// </summary>
     internal unsafe partial class Module1
     {
-        internal static string afo(std.ao* text)
+        internal static string ToManagedString(std.basic_string* text)
         {
             return Encoding.UTF8.GetString(text->m_Chars, text->m_Length);
         }
@@ -17,7 +17,7 @@ namespace TordeTia
         /// <summary>
         /// Writes the barcode of the payload, width x height pixels, as a PNG file at the path.
         /// </summary>
-        internal static void agq(ZXing.BarcodeFormat barcodeFormat, std.filesystem.path* path, std.ao* payload, int width, int height)
+        internal static void WriteBarcode(ZXing.BarcodeFormat barcodeFormat, std.filesystem.path* path, std.basic_string* payload, int width, int height)
         {
             var encodingOptions = new ZXing.Common.EncodingOptions { Width = width, Height = height };
             using (var bitmap = CreateBarcodeBitmap(barcodeFormat, payload, encodingOptions))
@@ -26,15 +26,15 @@ namespace TordeTia
             }
         }
 
-        private static string CompactIban(std.ao* iban)
+        private static string CompactIban(std.basic_string* iban)
         {
-            return afo(iban).Replace(" ", "").ToUpperInvariant();
+            return ToManagedString(iban).Replace(" ", "").ToUpperInvariant();
         }
 
         /// <summary>
         /// Two letters, two check digits, then letters and digits: 15 to 34 characters in all.
         /// </summary>
-        internal static bool aof(std.ao* iban)
+        internal static bool HasIbanFormat(std.basic_string* iban)
         {
             string compact = CompactIban(iban);
             return compact.Length >= 15 && compact.Length <= 34
@@ -47,7 +47,7 @@ namespace TordeTia
         /// ISO 7064 mod 97: the first four characters moved to the end and letters counted as 10
         /// to 35 leave the remainder 1.
         /// </summary>
-        internal static bool aog(std.ao* iban)
+        internal static bool HasValidIbanCheckDigits(std.basic_string* iban)
         {
             string compact = CompactIban(iban);
             string rearranged = compact.Substring(4) + compact.Substring(0, 4);

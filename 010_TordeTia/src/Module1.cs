@@ -5,29 +5,29 @@ namespace TordeTia
 {
     internal unsafe partial class Module1
     {
-        internal static System.Drawing.Bitmap CreateBarcodeBitmap(ZXing.BarcodeFormat barcodeFormat, std.ao* barcodePayload, ZXing.Common.EncodingOptions pEncodingOptions)
+        internal static System.Drawing.Bitmap CreateBarcodeBitmap(ZXing.BarcodeFormat barcodeFormat, std.basic_string* barcodePayload, ZXing.Common.EncodingOptions pEncodingOptions)
         {
             // A new writer per call, configured with the caller's encoding options and format
             // before Write.
             ZXing.BarcodeWriter barcodeWriter = new ZXing.BarcodeWriter();
             barcodeWriter.Options = pEncodingOptions;
             barcodeWriter.Format = barcodeFormat;
-            return barcodeWriter.Write(afo(barcodePayload));
+            return barcodeWriter.Write(ToManagedString(barcodePayload));
         }
 
-        internal static void WriteDataMatrix(std.filesystem.path* path, std.ao* datamatrixCodePayload, int width, int height)
+        internal static void WriteDataMatrix(std.filesystem.path* path, std.basic_string* datamatrixCodePayload, int width, int height)
         {
-            agq(ZXing.BarcodeFormat.DATA_MATRIX, path, datamatrixCodePayload, width, height);
+            WriteBarcode(ZXing.BarcodeFormat.DATA_MATRIX, path, datamatrixCodePayload, width, height);
         }
 
-        internal static void WriteCode39(std.filesystem.path* path, std.ao* barcode39Payload, int width, int height)
+        internal static void WriteCode39(std.filesystem.path* path, std.basic_string* barcode39Payload, int width, int height)
         {
-            agq(ZXing.BarcodeFormat.CODE_39, path, barcode39Payload, width, height);
+            WriteBarcode(ZXing.BarcodeFormat.CODE_39, path, barcode39Payload, width, height);
         }
 
-        internal static void WriteCode128(std.filesystem.path* path, std.ao* barcode128Payload, int width, int height)
+        internal static void WriteCode128(std.filesystem.path* path, std.basic_string* barcode128Payload, int width, int height)
         {
-            agq(ZXing.BarcodeFormat.CODE_128, path, barcode128Payload, width, height);
+            WriteBarcode(ZXing.BarcodeFormat.CODE_128, path, barcode128Payload, width, height);
         }
 
         /// <summary>
@@ -48,16 +48,17 @@ namespace TordeTia
         /// Marshalled as a one-byte bool for the native caller.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsValidIban(std.ao* iban)
+        internal static bool IsValidIban(std.basic_string* iban)
         {
-            // The aog check runs only when aof accepts the input; on a false result from aof the
-            // method returns false without calling aog.
-            if (!aof(iban))
+            // The check digits are tested only when HasIbanFormat accepts the input; on a false
+            // result from HasIbanFormat the method returns false without calling
+            // HasValidIbanCheckDigits.
+            if (!HasIbanFormat(iban))
             {
                 return false;
             }
 
-            return aog(iban);
+            return HasValidIbanCheckDigits(iban);
         }
     }
 }

@@ -38,19 +38,19 @@ namespace TordeTia.Example
             fixed (byte* textBytes = text)
             fixed (char* pathChars = args.Length > 1 ? args[1] : "")
             {
-                var ao = new std.ao { m_Chars = textBytes, m_Length = text.Length - 1 };
+                var narrowText = new std.basic_string { m_Chars = textBytes, m_Length = text.Length - 1 };
                 var path = new std.filesystem.path { m_Chars = pathChars, m_Length = args.Length > 1 ? args[1].Length : 0 };
                 if (args.Length == 2 && command == "iban")
                 {
-                    Console.WriteLine(Module1.IsValidIban(&ao) ? "valid IBAN" : "not a valid IBAN");
+                    Console.WriteLine(Module1.IsValidIban(&narrowText) ? "valid IBAN" : "not a valid IBAN");
                     return 0;
                 }
                 if (args.Length == 5 && (command == "datamatrix" || command == "code39" || command == "code128"))
                 {
                     int width = int.Parse(args[3]), height = int.Parse(args[4]);
-                    if (command == "datamatrix") Module1.WriteDataMatrix(&path, &ao, width, height);
-                    else if (command == "code39") Module1.WriteCode39(&path, &ao, width, height);
-                    else Module1.WriteCode128(&path, &ao, width, height);
+                    if (command == "datamatrix") Module1.WriteDataMatrix(&path, &narrowText, width, height);
+                    else if (command == "code39") Module1.WriteCode39(&path, &narrowText, width, height);
+                    else Module1.WriteCode128(&path, &narrowText, width, height);
                     Console.WriteLine(command + " written to " + args[1]);
                     return 0;
                 }

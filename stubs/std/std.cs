@@ -5,7 +5,7 @@ namespace std
     /// <summary>
     /// A narrow (UTF-8) string.
     /// </summary>
-    public unsafe struct ao
+    public unsafe struct basic_string
     {
         public byte* m_Chars;
         public int m_Length;

@@ -14,11 +14,11 @@ namespace TordeTia.Tests
         /// <summary>
         /// A narrow string as the native caller hands it in; its bytes stay pinned.
         /// </summary>
-        static std.ao Ao(string text)
+        static std.basic_string NarrowString(string text)
         {
             var handle = GCHandle.Alloc(Encoding.UTF8.GetBytes(text), GCHandleType.Pinned);
             s_Pinned.Add(handle);
-            return new std.ao { m_Chars = (byte*)handle.AddrOfPinnedObject(), m_Length = Encoding.UTF8.GetByteCount(text) };
+            return new std.basic_string { m_Chars = (byte*)handle.AddrOfPinnedObject(), m_Length = Encoding.UTF8.GetByteCount(text) };
         }
 
         [Theory]
@@ -28,7 +28,7 @@ namespace TordeTia.Tests
         public void BarcodesAreWrittenAsPngOfTheGivenSize(ZXing.BarcodeFormat format, string payload, int width, int height)
         {
             string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png");
-            var text = Ao(payload);
+            var text = NarrowString(payload);
             fixed (char* chars = file)
             {
                 var path = new std.filesystem.path { m_Chars = chars, m_Length = file.Length };
@@ -64,7 +64,7 @@ namespace TordeTia.Tests
 
         static bool IsValidIban(string text)
         {
-            var iban = Ao(text);
+            var iban = NarrowString(text);
             return Module1.IsValidIban(&iban);
         }
 
