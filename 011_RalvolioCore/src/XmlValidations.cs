@@ -36,7 +36,7 @@ namespace Ralvolio.Core
             Result result = new Result();
             long validationEventCounter = 0;
 
-            void validationHanlder(object o, ValidationEventArgs e)
+            void validationHandler(object o, ValidationEventArgs e)
             {
                 if (e.Severity == XmlSeverityType.Warning)
                     result.m_WarningMessages.Add("Validation warning: " + e.Message);
@@ -55,7 +55,7 @@ namespace Ralvolio.Core
                 XmlSchemaSet schemas = new XmlSchemaSet();
                 schemas.XmlResolver = new System.Xml.XmlUrlResolver();
                 schemas.Add(document.Root.Name.NamespaceName, xmlSchemaFilePath);
-                document.Validate(schemas, validationHanlder);
+                document.Validate(schemas, validationHandler);
             }
             else
             {
@@ -63,7 +63,7 @@ namespace Ralvolio.Core
                 {
                     ValidationType = document.DocumentType != null ? System.Xml.ValidationType.DTD : System.Xml.ValidationType.Schema
                 };
-                settings.ValidationEventHandler += new ValidationEventHandler(validationHanlder);
+                settings.ValidationEventHandler += validationHandler;
                 if (document.DocumentType == null)
                 {
                     settings.XmlResolver = new System.Xml.XmlUrlResolver();
