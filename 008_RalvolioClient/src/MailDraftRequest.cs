@@ -51,11 +51,10 @@ namespace Ralvolio.Client
 
                 // The raw response is used instead of typed deserialization, so the reply body is
                 // returned unchanged as a string.
-                using var r = await base.SendAsyncWithGraphResponse(mail, cancellationToken).ConfigureAwait(false);
+                using var response = await base.SendAsyncWithGraphResponse(mail, cancellationToken).ConfigureAwait(false);
                 // Whatever the server sends, even an empty body, is returned as text and is not
                 // validated.
-                string content = await r.Content.ReadAsStringAsync().ConfigureAwait(false);
-                return content;
+                return await response.Content.ReadAsStringAsync().ConfigureAwait(false);
             }
             catch (Microsoft.Graph.ServiceException e)
             {
